@@ -109,6 +109,9 @@ public class Main : MonoSingleton<Main>
 		//페이스북 초기화
 		FB.Init(OnInitComplete, OnHideUnity);
 
+		TimeEventManager.Instance.CheckEvent ();
+		SoundOption.setVolume ();
+
 		BCSceneManager.Instance.Action(BCSceneManager.ACTION.ACTION_PUSH, "scene_logo");
 	}
 
@@ -439,9 +442,6 @@ public class Main : MonoSingleton<Main>
 			return;
 		}
 
-		// Read before the msgcode check, so a response with no "Item" array throws even on error.
-		JSONObject loadData = result ["Item"] [0];
-		
 		ClassSingleton<WWWNetwork>.Instance.MsgCode = int.Parse (ClassSingleton<WWWNetwork>.Instance.GetJsonField (result, "msgcode"));
 		ClassSingleton<WWWNetwork>.Instance.Msg = ClassSingleton<WWWNetwork>.Instance.GetJsonField (result, "msg");
 
@@ -450,6 +450,8 @@ public class Main : MonoSingleton<Main>
 			return;
 		}
 
+		// Read after the msgcode check: an error answer has no "Item" array.
+		JSONObject loadData = result ["Item"] [0];
 		string getServerTime = loadData ["servertime"].str;
 		serverTime = getServerTime;
 		// Restarting this on every response is safe only because pause cancels the running one.

@@ -22,8 +22,8 @@ public class SoundOption : MonoSingleton<SoundOption>
 		float bVolume = Prefs.getPrefsFloat (Prefs.BGM_VOLUME_KEY);
 		float eVolume = Prefs.getPrefsFloat (Prefs.EFFECT_VOLUME_KEY);
 
-		// Only the Bgm category is applied here; the effect value read above is not used.
 		AudioController.SetCategoryVolume ("Bgm", bVolume);
+		bindEffectVolume (eVolume);
 	}
 
 	public void saveVolumeData ()

@@ -1,0 +1,21 @@
+using UnityEngine;
+
+/// <summary>
+/// The free gold screen: one button a GOLD_EVENT reward (0 Facebook, 3 Twitter).
+/// </summary>
+public class GoldEvent_Event : MonoBehaviour
+{
+	// Set while a Twitter share is under way, so the button is not pressed twice.
+	public static bool twitterShareFlag;
+
+	public GameObject[] eventBtns; // by GOLD_EVENT number
+
+	// Marks each button whose reward is taken.
+	public void checkBtn ()
+	{
+		for (int i = 0; i < eventBtns.Length; i++)
+		{
+			eventBtns [i].transform.Find ("complete").gameObject.SetActive (Prefs.getPrefsBoolean (Prefs.GOLD_EVENT + i));
+		}
+	}
+}

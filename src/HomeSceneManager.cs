@@ -1,0 +1,7 @@
+/// <summary>
+/// Home screen state shared with its popups.
+/// </summary>
+public static class HomeSceneManager
+{
+	public static bool clickItem;
+}
