@@ -19,14 +19,14 @@ public static class FirstScene
 		return Child (parent, name, active).AddComponent<T> ();
 	}
 
-	// A popup with its text, OK and Cancel, whose taps reach the receiver (the Popup root by default).
-	public static GameObject AddPopup (Popup popup, string name, GameObject receiver = null)
+	// A popup with its text, OK and Cancel, whose taps reach the Popup root, or the popup's own script.
+	public static GameObject AddPopup (Popup popup, string name, bool ownScript = false)
 	{
 		GameObject obj = Child (popup.gameObject, name, false);
 		Child<UILabel> (obj, "text");
 		foreach (string button in new[] { "btn_ok", "btn_cancel" })
 		{
-			Child<ClickEventReceiver> (obj, button).Reciver = receiver ?? popup.gameObject;
+			Child<ClickEventReceiver> (obj, button).Reciver = ownScript ? obj : popup.gameObject;
 		}
 		return obj;
 	}

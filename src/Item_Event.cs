@@ -18,6 +18,11 @@ public class Item_Event : EventManager
 		return Strings.sbBuilder ().AppendFormat ("{0}_{1}_{2}", Prefs.MEN_ITEM, itemType, girlNo).ToString ();
 	}
 
+	void OnEnable ()
+	{
+		bindBtnData ();
+	}
+
 	public void bindBtnData ()
 	{
 		for (int i = 0; i < itemBtns.Length; i++)
