@@ -136,7 +136,7 @@ public abstract class GameTest
 		}).ToArray ();
 	}
 
-	static GameObject Receiver (GameObject parent, string name, GameObject receiver, bool active = true)
+	protected static GameObject Receiver (GameObject parent, string name, GameObject receiver, bool active = true)
 	{
 		GameObject obj = Child (parent, name, active);
 		obj.AddComponent<ClickEventReceiver> ().Reciver = receiver;
