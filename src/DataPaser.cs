@@ -1,55 +1,32 @@
 using UnityEngine;
 
 using System.Collections.Generic;
+using System.Reflection;
 
 /// <summary>
-/// Reads the tab-separated data files under Resources. Each file has a header row, and columns
-/// are found by header name, so their order does not matter; empty or missing cells read as 0 or
-/// "".
+/// Reads the tab-separated data files under Resources into their row classes. Each file has a
+/// header row naming the row class's fields; empty number cells read as 0.
 /// </summary>
 public class DataPaser {
 	public void createGirlData() {
-		List<GirlData> list = new List<GirlData>();
-
-		foreach (Dictionary<string, string> row in readTable("girl_data")) {
-			GirlData data = new GirlData();
-			data.girlNo = getInt(row, "girlNo");
-			data.name = getString(row, "name");
-			list.Add(data);
-		}
-
-		ClassSingleton<DataInfo>.Instance.girlDataList = list;
+		ClassSingleton<DataInfo>.Instance.girlDataList = readTable<GirlData>("girl_data");
 	}
 
 	/// <summary>
 	/// have comes from PlayerPrefs key PHOTO_groupNo_girlNo, the key setPhotoData writes.
 	/// </summary>
 	public void createPhotoData() {
-		List<PhotoData> list = new List<PhotoData>();
+		List<PhotoData> list = readTable<PhotoData>("photo_data");
 
-		foreach (Dictionary<string, string> row in readTable("photo_data")) {
-			PhotoData data = new PhotoData();
-			data.groupNo = getInt(row, "groupNo");
-			data.girlNo = getInt(row, "girlNo");
-			data.have = PlayerPrefs.GetInt(photoKey(data.groupNo, data.girlNo), 0);
-			list.Add(data);
+		foreach (PhotoData data in list) {
+			data.have = PlayerPrefs.GetInt(photoKey(data), 0);
 		}
 
 		ClassSingleton<DataInfo>.Instance.photoDataList = list;
 	}
 
 	public void getDayData() {
-		List<DayData> list = new List<DayData>();
-
-		foreach (Dictionary<string, string> row in readTable("day_data")) {
-			DayData data = new DayData();
-			data.day_no = getInt(row, "day_no");
-			data.day = getString(row, "day");
-			data.event_no = getInt(row, "event_no");
-			list.Add(data);
-		}
-
-		ClassSingleton<DataInfo>.Instance.dayDataList = list;
+		ClassSingleton<DataInfo>.Instance.dayDataList = readTable<DayData>("day_data");
 	}
 
 	/// <summary>
@@ -57,93 +34,37 @@ public class DataPaser {
 	/// counts from 1. A missing file gives an empty list.
 	/// </summary>
 	public List<TalkData> getTalkData(int girlNo, int dayNo, bool eventFlag) {
-		string path = "talk/talk_" + girlNo + "_" + dayNo;
-
-		if (eventFlag) {
-			path += "_event";
-		}
-
-		List<TalkData> list = new List<TalkData>();
-
-		foreach (Dictionary<string, string> row in readTable(path)) {
-			TalkData data = new TalkData();
-			data.type = getInt(row, "type");
-			data.tag = getInt(row, "tag");
-			data.name = getString(row, "name");
-			data.character = getString(row, "character");
-			data.message = getString(row, "message");
-			data.select1_message = getString(row, "select1_message");
-			data.select1_point = getInt(row, "select1_point");
-			data.select1_tag = getInt(row, "select1_tag");
-			data.select2_message = getString(row, "select2_message");
-			data.select2_point = getInt(row, "select2_point");
-			data.select2_tag = getInt(row, "select2_tag");
-			data.select3_message = getString(row, "select3_message");
-			data.select3_point = getInt(row, "select3_point");
-			data.select3_tag = getInt(row, "select3_tag");
-			data.top_point = getInt(row, "top_point");
-			list.Add(data);
-		}
-
-		return list;
+		return readTable<TalkData>("talk/talk_" + girlNo + "_" + dayNo + (eventFlag ? "_event" : ""));
 	}
 
 	public List<DialogTable> loadStory(string name) {
-		List<DialogTable> list = new List<DialogTable>();
-
-		foreach (Dictionary<string, string> row in readTable(name)) {
-			DialogTable data = new DialogTable();
-			data.ment = getString(row, "ment");
-			data.style_change = getString(row, "style_change");
-			data.end = getInt(row, "end");
-			list.Add(data);
-		}
-
-		return list;
+		return readTable<DialogTable>(name);
 	}
 
-	/// <summary>
-	/// Stores data.have under PHOTO_groupNo_girlNo and updates the matching photo in DataInfo,
-	/// adding it when the list has none.
-	/// </summary>
 	public void setPhotoData(PhotoData data) {
-		PlayerPrefs.SetInt(photoKey(data.groupNo, data.girlNo), data.have);
-		PlayerPrefs.Save();
+		PlayerPrefs.SetInt(photoKey(data), data.have);
 
-		List<PhotoData> list = ClassSingleton<DataInfo>.Instance.photoDataList;
-
-		for (int i = 0; i < list.Count; i++) {
-			if (list[i].groupNo == data.groupNo && list[i].girlNo == data.girlNo) {
-				list[i].have = data.have;
-				return;
+		foreach (PhotoData photo in ClassSingleton<DataInfo>.Instance.photoDataList) {
+			if (photo.groupNo == data.groupNo && photo.girlNo == data.girlNo) {
+				photo.have = data.have;
 			}
 		}
-
-		PhotoData added = new PhotoData();
-		added.groupNo = data.groupNo;
-		added.girlNo = data.girlNo;
-		added.have = data.have;
-		list.Add(added);
 	}
 
-	private string photoKey(int groupNo, int girlNo) {
-		return "PHOTO_" + groupNo + "_" + girlNo;
+	private string photoKey(PhotoData data) {
+		return "PHOTO_" + data.groupNo + "_" + data.girlNo;
 	}
 
-	/// <summary>
-	/// Splits Resources/path (tab-separated, header row first) into rows keyed by header name.
-	/// Blank lines are skipped; a missing file gives no rows.
-	/// </summary>
-	private List<Dictionary<string, string>> readTable(string path) {
-		List<Dictionary<string, string>> rows = new List<Dictionary<string, string>>();
+	private List<T> readTable<T>(string path) where T : new() {
+		List<T> rows = new List<T>();
 		TextAsset asset = Resources.Load<TextAsset>(path);
 
-		if (asset == null || string.IsNullOrEmpty(asset.text)) {
+		if (asset == null) {
 			return rows;
 		}
 
 		string[] lines = asset.text.Replace("\r", "").Split('\n');
-		string[] header = lines[0].Trim('\uFEFF').Split('\t');
+		string[] header = lines[0].Split('\t');
 
 		for (int i = 1; i < lines.Length; i++) {
 			if (lines[i].Trim().Length == 0) {
@@ -151,27 +72,17 @@ public class DataPaser {
 			}
 
 			string[] cells = lines[i].Split('\t');
-			Dictionary<string, string> row = new Dictionary<string, string>();
+			T row = new T();
 
-			for (int j = 0; j < header.Length; j++) {
-				row[header[j].Trim()] = j < cells.Length ? cells[j] : "";
+			for (int j = 0; j < header.Length && j < cells.Length; j++) {
+				FieldInfo field = typeof(T).GetField(header[j]);
+				bool number = field.FieldType == typeof(int);
+				field.SetValue(row, number ? (object)(cells[j] == "" ? 0 : int.Parse(cells[j])) : cells[j]);
 			}
 
 			rows.Add(row);
 		}
 
 		return rows;
-	}
-
-	private string getString(Dictionary<string, string> row, string key) {
-		string value;
-
-		return row.TryGetValue(key, out value) ? value : "";
-	}
-
-	private int getInt(Dictionary<string, string> row, string key) {
-		int value;
-
-		return int.TryParse(getString(row, key).Trim(), out value) ? value : 0;
 	}
 }

@@ -73,6 +73,24 @@ public abstract class GameTest
 		return main;
 	}
 
+	protected void Enter (int day, string scene = "scene_talk")
+	{
+		StartGame ();
+		Prefs.setPrefsBoolean (Prefs.TUTORIAL_HOME, true);
+		Prefs.setPrefsInt (Prefs.PLAY_DAY, day);
+		Go ("scene_home");
+		Go (scene);
+	}
+
+	// The way a player enters the chat: through the loading screen, which brings the girl's bundle.
+	protected void Load (int day)
+	{
+		Load_Asset.sceneFlagNo = 2;
+		Enter (day, "scene_load_asset");
+		Ok ();
+		Host.Run (2.5f);
+	}
+
 	protected void Go (string scene)
 	{
 		BCSceneManager.Instance.Action (BCSceneManager.ACTION.ACTION_PUSH, scene);

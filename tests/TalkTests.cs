@@ -6,24 +6,6 @@ using static FirstScene;
 
 public class TalkTests : GameTest
 {
-	void Enter (int day, string scene = "scene_talk")
-	{
-		StartGame ();
-		Prefs.setPrefsBoolean (Prefs.TUTORIAL_HOME, true);
-		Prefs.setPrefsInt (Prefs.PLAY_DAY, day);
-		Go ("scene_home");
-		Go (scene);
-	}
-
-	// The way a player enters the chat: through the loading screen, which brings the girl's bundle.
-	void Load (int day)
-	{
-		Load_Asset.sceneFlagNo = 2;
-		Enter (day, "scene_load_asset");
-		Ok ();
-		Host.Run (2.5f);
-	}
-
 	string Notice ()
 	{
 		return Text (popup.gameObject, "notice/text");
