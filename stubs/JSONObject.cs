@@ -10,8 +10,7 @@ public class JSONObject {
 	// A text that does not parse gives an object of no type: its members read null (or 0) and nothing throws.
 	public JSONObject(string text) {
 		try {
-			JsonDocumentOptions options = new JsonDocumentOptions { AllowTrailingCommas = true, CommentHandling = JsonCommentHandling.Skip };
-			using (JsonDocument doc = JsonDocument.Parse(text ?? "", options)) {
+			using (JsonDocument doc = JsonDocument.Parse(text ?? "")) {
 				mElement = doc.RootElement.Clone();
 				mValid = true;
 			}
