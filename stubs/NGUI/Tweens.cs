@@ -6,8 +6,6 @@ using UnityEngine;
 public abstract class UITweener : MonoBehaviour {
 	public enum Style { Once, Loop, PingPong }
 
-	public static UITweener current;
-
 	public Style style = Style.Once;
 	public float delay;
 	public float duration = 1f;
@@ -70,17 +68,7 @@ public abstract class UITweener : MonoBehaviour {
 	void Finish() {
 		OnUpdate(mFactor);
 		enabled = false;
-		// A tween restarted at once from its own onFinished does not run the list again inside it.
-		if (current == this) {
-			return;
-		}
-		UITweener before = current;
-		current = this;
-		try {
-			EventDelegate.Execute(onFinished);
-		} finally {
-			current = before;
-		}
+		EventDelegate.Execute(onFinished);
 	}
 
 	// Reuses the object's tween of type T (or adds one) and starts it from the beginning as a Once tween.

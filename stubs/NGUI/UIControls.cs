@@ -23,12 +23,11 @@ public class UIPanel : MonoBehaviour {
 }
 
 public class UISlider : MonoBehaviour {
-	public static UISlider current;
 	public List<EventDelegate> onChange = new List<EventDelegate>();
 
 	float mValue = 1f;
 
-	// Kept in 0..1; a different value runs onChange with current set to this slider.
+	// Kept in 0..1; a different value runs onChange.
 	public float value {
 		get { return mValue; }
 		set {
@@ -37,13 +36,7 @@ public class UISlider : MonoBehaviour {
 				return;
 			}
 			mValue = v;
-			UISlider before = current;
-			current = this;
-			try {
-				EventDelegate.Execute(onChange);
-			} finally {
-				current = before;
-			}
+			EventDelegate.Execute(onChange);
 		}
 	}
 }
