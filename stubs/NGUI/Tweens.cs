@@ -131,50 +131,45 @@ public class TweenAlpha : UITweener {
 	}
 }
 
-public class TweenPosition : UITweener {
+// The Vector3 tweens: each moves one of its transform's values from "from" to "to".
+public abstract class Vector3Tween : UITweener {
 	public Vector3 from;
 	public Vector3 to;
 
+	protected abstract Vector3 value { get; set; }
+
 	protected override void OnUpdate(float factor) {
-		transform.localPosition = from + (to - from) * factor;
+		value = from + (to - from) * factor;
 	}
+
+	protected static T Begin<T>(GameObject go, float duration, Vector3 target) where T : Vector3Tween {
+		return Begin<T>(go, duration, t => {
+			t.from = t.value;
+			t.to = target;
+		});
+	}
+}
+
+public class TweenPosition : Vector3Tween {
+	protected override Vector3 value { get { return transform.localPosition; } set { transform.localPosition = value; } }
 
 	public static TweenPosition Begin(GameObject go, float duration, Vector3 pos) {
-		return Begin<TweenPosition>(go, duration, t => {
-			t.from = t.transform.localPosition;
-			t.to = pos;
-		});
+		return Begin<TweenPosition>(go, duration, pos);
 	}
 }
 
-public class TweenScale : UITweener {
-	public Vector3 from = Vector3.one;
-	public Vector3 to = Vector3.one;
-
-	protected override void OnUpdate(float factor) {
-		transform.localScale = from + (to - from) * factor;
-	}
+public class TweenScale : Vector3Tween {
+	protected override Vector3 value { get { return transform.localScale; } set { transform.localScale = value; } }
 
 	public static TweenScale Begin(GameObject go, float duration, Vector3 scale) {
-		return Begin<TweenScale>(go, duration, t => {
-			t.from = t.transform.localScale;
-			t.to = scale;
-		});
+		return Begin<TweenScale>(go, duration, scale);
 	}
 }
 
-public class TweenRotation : UITweener {
-	public Vector3 from;
-	public Vector3 to;
-
-	protected override void OnUpdate(float factor) {
-		transform.localEulerAngles = from + (to - from) * factor;
-	}
+public class TweenRotation : Vector3Tween {
+	protected override Vector3 value { get { return transform.localEulerAngles; } set { transform.localEulerAngles = value; } }
 
 	public static TweenRotation Begin(GameObject go, float duration, Vector3 rot) {
-		return Begin<TweenRotation>(go, duration, t => {
-			t.from = t.transform.localEulerAngles;
-			t.to = rot;
-		});
+		return Begin<TweenRotation>(go, duration, rot);
 	}
 }

@@ -45,11 +45,6 @@ namespace UnityEngine
 			return base.GetHashCode ();
 		}
 
-		public static T Instantiate<T> (T original) where T : Object
-		{
-			return (T)Instantiate ((Object)original);
-		}
-
 		public static Object Instantiate (Object original)
 		{
 			GameObject src = original as GameObject ?? ((Component)original).gameObject;
@@ -134,11 +129,6 @@ namespace UnityEngine
 		bool active = true;
 
 		public Transform transform { get; }
-
-		public GameObject gameObject
-		{
-			get { return this; }
-		}
 
 		public GameObject (string name = "New Game Object")
 		{

@@ -16,11 +16,6 @@ namespace UnityEngine
 			this.x = x;
 			this.y = y;
 		}
-
-		public override string ToString ()
-		{
-			return string.Format ("({0}, {1})", x, y);
-		}
 	}
 
 	public struct Vector3
@@ -57,11 +52,6 @@ namespace UnityEngine
 		public static Vector3 operator * (Vector3 a, float f)
 		{
 			return new Vector3 (a.x * f, a.y * f, a.z * f);
-		}
-
-		public override string ToString ()
-		{
-			return string.Format ("({0}, {1}, {2})", x, y, z);
 		}
 	}
 
@@ -265,7 +255,6 @@ namespace UnityEngine
 	public static class Screen
 	{
 		public static int width = 720;
-		public static int height = 1280;
 		public static int sleepTimeout;
 	}
 
