@@ -73,13 +73,29 @@ public abstract class GameTest
 		return main;
 	}
 
+	protected void GoHome (int day, int girl = 0, bool tutorialDone = true)
+	{
+		if (popup == null)
+		{
+			StartGame ();
+		}
+		Prefs.setPrefsBoolean (Prefs.TUTORIAL_HOME, tutorialDone);
+		Prefs.setPrefsInt (Prefs.PLAY_DAY, day);
+		Prefs.setPrefsInt (Prefs.PLAY_STEP, 1);
+		Prefs.setPrefsInt (Prefs.PLAY_CHARACTER_NUMBER, girl);
+		Go ("scene_home");
+	}
+
 	protected void Enter (int day, string scene = "scene_talk")
 	{
-		StartGame ();
-		Prefs.setPrefsBoolean (Prefs.TUTORIAL_HOME, true);
-		Prefs.setPrefsInt (Prefs.PLAY_DAY, day);
-		Go ("scene_home");
+		GoHome (day);
 		Go (scene);
+	}
+
+	protected string Notice ()
+	{
+		Assert.True (Popped ("notice").activeSelf);
+		return Text (popup.gameObject, "notice/text");
 	}
 
 	// The way a player enters the chat: through the loading screen, which brings the girl's bundle.

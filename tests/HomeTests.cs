@@ -6,28 +6,9 @@ public class HomeTests : GameTest
 {
 	string[] buttons = { "btn_katalk", "btn_play", "btn_transfer", "btn_shop", "btn_bikini" };
 
-	void GoHome (int day, int girl = 0, bool tutorialDone = true)
-	{
-		if (popup == null)
-		{
-			StartGame ();
-		}
-		Prefs.setPrefsBoolean (Prefs.TUTORIAL_HOME, tutorialDone);
-		Prefs.setPrefsInt (Prefs.PLAY_DAY, day);
-		Prefs.setPrefsInt (Prefs.PLAY_STEP, 1);
-		Prefs.setPrefsInt (Prefs.PLAY_CHARACTER_NUMBER, girl);
-		Go ("scene_home");
-	}
-
 	GameObject Button (string name)
 	{
 		return Find (home.gameObject, "right_btn/Grid_right_btn/" + name);
-	}
-
-	string Notice ()
-	{
-		Assert.True (Popped ("notice").activeSelf);
-		return Text (popup.gameObject, "notice/text");
 	}
 
 	[Fact]

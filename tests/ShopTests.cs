@@ -20,11 +20,6 @@ public class ShopTests : GameTest
 		return shop;
 	}
 
-	string Notice ()
-	{
-		return Text (popup.gameObject, "notice/text");
-	}
-
 	[Fact]
 	public void Gold_shop_asks_the_store_unpaid_opens_the_offerwall_and_pays_for_a_video ()
 	{
@@ -84,7 +79,7 @@ public class ShopTests : GameTest
 	[Fact]
 	public void A_purchase_gives_its_cash_with_a_positive_bonus_only_and_shows_the_gold ()
 	{
-		Enter (2, "scene_home");
+		GoHome (2);
 		BecomeInappManager.RaisePurchaseSucceed (new BecomeInappManager.Product { product_id = "gold_glo_3300", product_cost = 3300, product_give_cash = 3300, product_bonus = 300 });
 		Assert.Equal (4100, Prefs.getPrefsGold ());
 		Assert.Equal ("4100", home.titleView.goldTxt.text);

@@ -6,11 +6,6 @@ using static FirstScene;
 
 public class TalkTests : GameTest
 {
-	string Notice ()
-	{
-		return Text (popup.gameObject, "notice/text");
-	}
-
 	// Day 24's talk, then its event talk up to the gift choice.
 	void PlayToTheGift ()
 	{
