@@ -19,6 +19,14 @@ public static class FirstScene
 		return Child (parent, name, active).AddComponent<T> ();
 	}
 
+	// An object whose taps reach the receiver's EventManager.
+	public static GameObject Receiver (GameObject parent, string name, GameObject receiver, bool active = true)
+	{
+		GameObject obj = Child (parent, name, active);
+		obj.AddComponent<ClickEventReceiver> ().Reciver = receiver;
+		return obj;
+	}
+
 	// A popup with its text, OK and Cancel, whose taps reach the Popup root, or the popup's own script.
 	public static GameObject AddPopup (Popup popup, string name, bool ownScript = false)
 	{
@@ -26,7 +34,7 @@ public static class FirstScene
 		Child<UILabel> (obj, "text");
 		foreach (string button in new[] { "btn_ok", "btn_cancel" })
 		{
-			Child<ClickEventReceiver> (obj, button).Reciver = ownScript ? obj : popup.gameObject;
+			Receiver (obj, button, ownScript ? obj : popup.gameObject);
 		}
 		return obj;
 	}
@@ -43,6 +51,30 @@ public static class FirstScene
 		{
 			AddPopup (popup, name);
 		}
+		GameObject transfer = AddPopup (popup, "transfer", true);
+		TitleView transferGold = Child<TitleView> (transfer, "title");
+		transferGold.goldTxt = Child<UILabel> (transferGold.gameObject, "gold");
+		transfer.AddComponent<TransferScript> ().titleView = transferGold;
+
+		GameObject buyGold = AddPopup (popup, "buyGold");
+		GameObject free = Child (buyGold, "free", false);
+		buyGold.AddComponent<Buy_Gold_Event> ().freeGroup = free;
+		foreach (string item in new[] { "item1", "item2", "item3" })
+		{
+			Receiver (Child (buyGold, item), "buy_btn", buyGold);
+		}
+		Receiver (free, "free1", buyGold);
+		Receiver (free, "free2", buyGold);
+
+		GameObject answer = AddPopup (popup, "answer");
+		GameObject[] locks = new GameObject[5];
+		for (int i = 0; i < locks.Length; i++)
+		{
+			GameObject slot = Child (answer, "slot" + i);
+			Receiver (slot, "price_btn_" + i, answer);
+			locks [i] = Child (slot, "lock" + i, false);
+		}
+		answer.AddComponent<Popup_Shop_Answer> ().lockObject = locks;
 
 		GameObject mainObj = Child (null, "Main", false);
 		Main main = mainObj.AddComponent<Main> ();
@@ -58,7 +90,7 @@ public static class FirstScene
 		main.goldEventScript.eventBtns = new GameObject[4];
 		for (int i = 0; i < 4; i++)
 		{
-			main.goldEventScript.eventBtns [i] = Child (main.goldEventScript.gameObject, "btn_event" + i);
+			main.goldEventScript.eventBtns [i] = Receiver (main.goldEventScript.gameObject, "btn_event" + i, main.goldEventScript.gameObject);
 			Child (main.goldEventScript.eventBtns [i], "complete", false);
 		}
 		SceneManager.sceneLoaded += (scene, mode) => {

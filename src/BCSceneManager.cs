@@ -4,8 +4,8 @@ using System.Collections;
 using System.Collections.Generic;
 
 /// <summary>
-/// Scene stack with fades. Each scene's root object bears the scene's name. A pushed-over scene stays
-/// loaded but inactive; popping back to it activates it again.
+/// Scene stack with fades. Each scene's root object bears the scene's name. The stack holds scene
+/// names: only the top scene is loaded, and popping back to a scene loads it afresh.
 /// </summary>
 public class BCSceneManager : MonoBehaviour
 {
@@ -40,11 +40,20 @@ public class BCSceneManager : MonoBehaviour
 	public event System.Action<string> SceneChageStart;
 	public event System.Action<string> SceneChageEnd;
 
-	readonly List<KeyValuePair<string, GameObject>> scenes = new List<KeyValuePair<string, GameObject>> ();
+	readonly List<string> scenes = new List<string> ();
+	GameObject current;
 
 	public void Action (ACTION action, string sceneName, object param = null, float duration = 0.5f)
 	{
 		StartCoroutine (change (action, sceneName, duration));
+	}
+
+	void Update ()
+	{
+		if (Input.GetKeyDown (KeyCode.Escape))
+		{
+			SetBackKeyAction ();
+		}
 	}
 
 	// The back key leaves the top scene, and at the last one asks to exit.
@@ -52,7 +61,7 @@ public class BCSceneManager : MonoBehaviour
 	{
 		if (scenes.Count > 1)
 		{
-			Action (ACTION.ACTION_POPFORNAME, scenes [scenes.Count - 2].Key);
+			Action (ACTION.ACTION_POPFORNAME, scenes [scenes.Count - 2]);
 		}
 		else if (Exit != null)
 		{
@@ -71,24 +80,19 @@ public class BCSceneManager : MonoBehaviour
 			yield return StartCoroutine (onFadeIn (null, duration));
 		}
 
-		switch (action)
+		// PUSH keeps the names below; REPLACE drops the top one, POPFORNAME every one down to its own.
+		while (action == ACTION.ACTION_POPFORNAME && scenes.Count > 0 && scenes [scenes.Count - 1] != sceneName)
 		{
-		case ACTION.ACTION_PUSH:
-			setTopActive (false);
-			load (sceneName);
-			break;
-		case ACTION.ACTION_REPLACE:
-			unloadTop ();
-			load (sceneName);
-			break;
-		case ACTION.ACTION_POPFORNAME:
-			while (scenes.Count > 0 && scenes [scenes.Count - 1].Key != sceneName)
-			{
-				unloadTop ();
-			}
-			setTopActive (true);
-			break;
+			scenes.RemoveAt (scenes.Count - 1);
 		}
+		if (action != ACTION.ACTION_PUSH && scenes.Count > 0)
+		{
+			scenes.RemoveAt (scenes.Count - 1);
+		}
+		Destroy (current);
+		SceneManager.LoadScene (sceneName, LoadSceneMode.Additive);
+		scenes.Add (sceneName);
+		current = GameObject.Find (sceneName);
 
 		if (onFadeOut != null)
 		{
@@ -97,29 +101,6 @@ public class BCSceneManager : MonoBehaviour
 		if (SceneChageEnd != null)
 		{
 			SceneChageEnd (sceneName);
-		}
-	}
-
-	void load (string sceneName)
-	{
-		SceneManager.LoadScene (sceneName, LoadSceneMode.Additive);
-		scenes.Add (new KeyValuePair<string, GameObject> (sceneName, GameObject.Find (sceneName)));
-	}
-
-	void unloadTop ()
-	{
-		if (scenes.Count > 0)
-		{
-			Destroy (scenes [scenes.Count - 1].Value);
-			scenes.RemoveAt (scenes.Count - 1);
-		}
-	}
-
-	void setTopActive (bool active)
-	{
-		if (scenes.Count > 0 && scenes [scenes.Count - 1].Value != null)
-		{
-			scenes [scenes.Count - 1].Value.SetActive (active);
 		}
 	}
 }

@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// The free gold screen: one button a GOLD_EVENT reward (0 Facebook, 3 Twitter).
 /// </summary>
-public class GoldEvent_Event : MonoBehaviour
+public class GoldEvent_Event : EventManager
 {
 	// Set while a Twitter share is under way, so the button is not pressed twice.
 	public static bool twitterShareFlag;
@@ -16,6 +16,25 @@ public class GoldEvent_Event : MonoBehaviour
 		for (int i = 0; i < eventBtns.Length; i++)
 		{
 			eventBtns [i].transform.Find ("complete").gameObject.SetActive (Prefs.getPrefsBoolean (Prefs.GOLD_EVENT + i));
+		}
+	}
+
+	// A taken reward's button, or any button while a share is under way, does nothing.
+	public override void OnClick (GameObject gui)
+	{
+		int no = System.Array.IndexOf (eventBtns, gui);
+		if (twitterShareFlag || Prefs.getPrefsBoolean (Prefs.GOLD_EVENT + no))
+		{
+			return;
+		}
+		if (no == 0)
+		{
+			Day7FacebookAPI.Instance.OpenDay7FacebookAPI ();
+		}
+		else if (no == 3)
+		{
+			twitterShareFlag = true;
+			MonoSingleton<Main>.Instance.TwitterTextSend (Localization.Get ("text_94"));
 		}
 	}
 }

@@ -602,6 +602,7 @@ public class HomeScript : MonoSingleton<HomeScript>
 	
 	void goEvent(bool bOK, object caller) {
 		if (bOK) {
+			Prefs.setPrefsBoolean(Prefs.TRIP_EVENT + girlNo, true);
 			Story_Date_Manager.eventFlag = true;
 			Story_Date_Manager.flag = 1;
 			Load_Asset.sceneFlagNo = 1;
@@ -612,6 +613,7 @@ public class HomeScript : MonoSingleton<HomeScript>
 	
 	void endEvent(bool bOK, object caller) {
 		if (bOK) {
+			Prefs.setPrefsBoolean(Prefs.TRIP_EVENT + girlNo, true);
 			trip_event = false;
 			object_trip_btn.SetActive(false);
 			startAnimation();

@@ -79,6 +79,7 @@ public class Main : MonoSingleton<Main>
 		SPTwitter.Instance.OnPostingCompleteAction += OnTwitterPost;
 
 		BecomeInappManager.PurchaseSucceedEvent += PurchaseSucceed;
+		Day7FacebookAPI.Instance.OnReward += EventSucceed_FaceBook;
 	}
 
 	/// <summary>
@@ -96,6 +97,7 @@ public class Main : MonoSingleton<Main>
 		SPTwitter.Instance.OnPostingCompleteAction -= OnTwitterPost;
 
 		BecomeInappManager.PurchaseSucceedEvent -= PurchaseSucceed;
+		Day7FacebookAPI.Instance.OnReward -= EventSucceed_FaceBook;
 	}
 
 	void Start ()
@@ -247,7 +249,7 @@ public class Main : MonoSingleton<Main>
 	{
 	}
 
-	private void EventSucceed_FaceBook (string response)
+	private void EventSucceed_FaceBook ()
 	{
 		Debug.LogError("[B21Plugin] 페이스북 보상");
 		Prefs.setPrefsGold (1000);

@@ -38,6 +38,7 @@ public abstract class GameTest
 		Story_Date_Manager.endingFlag = Story_Date_Manager.goodBeyFlag = Story_Date_Manager.eventFlag = false;
 		HomeScript.tutorialFlag = HomeScript.tutorialLockFlag = false;
 		Talk_Event.illust_ani = true;
+		GoldEvent_Event.twitterShareFlag = false;
 		lock (server.Sync)
 		{
 			server.MsgCode = 10000;
@@ -170,13 +171,6 @@ public abstract class GameTest
 		}).ToArray ();
 	}
 
-	protected static GameObject Receiver (GameObject parent, string name, GameObject receiver, bool active = true)
-	{
-		GameObject obj = Child (parent, name, active);
-		obj.AddComponent<ClickEventReceiver> ().Reciver = receiver;
-		return obj;
-	}
-
 	void BuildHome ()
 	{
 		GameObject root = Child (null, "scene_home", false);
@@ -227,7 +221,7 @@ public abstract class GameTest
 		root.SetActive (true);
 	}
 
-	protected static TitleView TitleView (GameObject parent)
+	static TitleView TitleView (GameObject parent)
 	{
 		TitleView view = Child<TitleView> (parent, "title");
 		UILabel[] labels = Labels (view.gameObject, "day", "gold");

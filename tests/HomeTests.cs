@@ -83,7 +83,7 @@ public class HomeTests : GameTest
 		Host.Run (1.1f);
 		Assert.Equal ("scene_load_asset", Scene ());
 		Assert.Equal (2, Load_Asset.sceneFlagNo);
-		Assert.False (home.gameObject.activeSelf);
+		Assert.True (home == null);
 	}
 
 	[Fact]
@@ -114,9 +114,6 @@ public class HomeTests : GameTest
 	[Fact]
 	public void Day_15_transfer_leads_to_the_goodbye_story ()
 	{
-		StartGame ();
-		TransferScript transfer = FirstScene.AddPopup (popup, "transfer", true).AddComponent<TransferScript> ();
-		transfer.titleView = TitleView (transfer.gameObject);
 		GoHome (15);
 		Assert.Equal (Localization.Get ("text_151"), Notice ());
 		Ok ();
@@ -128,8 +125,22 @@ public class HomeTests : GameTest
 		Ok ();
 		Assert.True (Prefs.getPrefsBoolean (Prefs.PLAY_TRANSFER));
 		Assert.True (Story_Date_Manager.goodBeyFlag);
+		BackFromTheStory ();
+		Assert.Equal (Localization.Get ("text_148"), Notice ());
+		Assert.Equal (new[] { true, true, false, true, true }, buttons.Select (b => Button (b).activeSelf));
+	}
+
+	// Through the loading screen into the story, then the back key home.
+	void BackFromTheStory ()
+	{
 		Host.Run (1.1f);
 		Assert.Equal ("scene_load_asset", Scene ());
+		Ok ();
+		Host.Run (2.5f);
+		Assert.Equal ("scene_story", Scene ());
+		Host.PressBack ();
+		Host.Run (2.5f);
+		Assert.Equal ("scene_home", Scene ());
 	}
 
 	[Fact]
@@ -199,8 +210,7 @@ public class HomeTests : GameTest
 		Assert.Equal (new[] { "ShowOfferwall4" }, BecomeOfferwallAds.Instance.calls);
 	}
 
-	[Fact]
-	public void Day_22_trip_goes_only_with_the_clothes_and_can_be_skipped ()
+	void OfferTheTrip ()
 	{
 		GoHome (22);
 		Assert.True (home.sp_bottom_tirp_box.activeSelf);
@@ -208,21 +218,35 @@ public class HomeTests : GameTest
 		Tap (home.sp_bottom_tirp_box, "btn_trip_go");
 		Assert.True (home.sp_bottom_item_list.activeSelf);
 		Host.Run (1f);
-		Tap (home.object_trip_btn, "btn_trip");
-		Assert.Equal (Localization.Get ("text_154"), Notice ());
-		Ok ();
+	}
+
+	[Fact]
+	public void Day_22_trip_skipped_is_not_offered_again ()
+	{
+		OfferTheTrip ();
 		Tap (home.object_trip_btn, "btn_home");
 		Assert.Equal (Localization.Get ("text_152"), Notice ());
 		Ok ();
 		Assert.False (home.object_trip_btn.activeSelf);
+		Assert.True (Prefs.getPrefsBoolean (Prefs.TRIP_EVENT + 0));
+	}
+
+	[Fact]
+	public void Day_22_trip_goes_only_with_the_clothes_and_is_not_offered_on_return ()
+	{
+		OfferTheTrip ();
+		Tap (home.object_trip_btn, "btn_trip");
+		Assert.Equal (Localization.Get ("text_154"), Notice ());
+		Ok ();
 
 		Prefs.setPrefsBoolean (Prefs.MEN_ITEM + "_0_0", true);
-		home.object_trip_btn.SetActive (true);
 		Tap (home.object_trip_btn, "btn_trip");
 		Assert.Equal (Localization.Get ("text_153"), Notice ());
 		Ok ();
 		Assert.True (Story_Date_Manager.eventFlag);
-		Host.Run (1.1f);
-		Assert.Equal ("scene_load_asset", Scene ());
+		BackFromTheStory ();
+		Assert.Equal (Localization.Get ("text_149"), Notice ());
+		Assert.False (home.sp_bottom_tirp_box.activeSelf);
+		Assert.True (home.sp_bottom_item_list.activeSelf);
 	}
 }

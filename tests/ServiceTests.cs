@@ -37,11 +37,8 @@ public class ServiceTests : GameTest
 	[Fact]
 	public async System.Threading.Tasks.Task Facebook_like_is_checked_on_return_rewarded_and_confirmed ()
 	{
-		StartGame ();
-		Child<Day7FacebookAPISample> (null, "facebook_sample");
-		int rewards = 0;
-		Day7FacebookAPI.Instance.OnReward += () => rewards++;
-		Host.TapButton ("페북 좋아요!!");
+		Main main = StartGame ();
+		Tap (main.goldEventScript.gameObject, "btn_event0");
 		string url = Assert.Single (Application.openedURLs);
 		// The player likes the page in the browser, then comes back.
 		using (HttpClient browser = new HttpClient (new HttpClientHandler { Proxy = new WebProxy (server.ProxyUrl) }))
@@ -51,21 +48,32 @@ public class ServiceTests : GameTest
 		Host.Pause (true);
 		Host.Pause (false);
 		Host.Run (0.5f);
-		Assert.Equal (1, rewards);
+		Assert.Equal (1500, Prefs.getPrefsGold ());
+		Assert.True (Prefs.getPrefsBoolean (Prefs.GOLD_EVENT + 0));
+		Assert.True (Find (main.goldEventScript.gameObject, "btn_event0/complete").activeSelf);
 		Assert.Contains (server.Requests, r => r.Contains ("excuteConfLike.ctv"));
 	}
 
 	[Fact]
 	public void Twitter_share_signs_in_posts_and_pays ()
 	{
+		Application.systemLanguage = SystemLanguage.Japanese;
 		Main main = StartGame ();
+		// While a share is under way the button does nothing.
 		GoldEvent_Event.twitterShareFlag = true;
-		main.TwitterTextSend (Localization.Get ("text_94"));
-		Assert.Equal (Localization.Get ("text_94"), Assert.Single (SPTwitter.Instance.posts));
+		Tap (main.goldEventScript.gameObject, "btn_event3");
+		Assert.Empty (SPTwitter.Instance.posts);
+		GoldEvent_Event.twitterShareFlag = false;
+		Tap (main.goldEventScript.gameObject, "btn_event3");
+		Assert.Equal ((Localization.Get ("text_94"), main.twitterShareImgs [1].texture), Assert.Single (SPTwitter.Instance.posts));
 		Assert.Equal (1500, Prefs.getPrefsGold ());
 		Assert.True (Find (main.goldEventScript.gameObject, "btn_event3/complete").activeSelf);
 		Assert.False (Find (main.goldEventScript.gameObject, "btn_event0/complete").activeSelf);
 		Assert.False (GoldEvent_Event.twitterShareFlag);
+		// The reward is taken: a second tap shares nothing.
+		Tap (main.goldEventScript.gameObject, "btn_event3");
+		Assert.Single (SPTwitter.Instance.posts);
+		Assert.Equal (1500, Prefs.getPrefsGold ());
 	}
 
 	UISlider Slider (GameObject parent, SoundOption sound, string method)

@@ -7,17 +7,8 @@ public class ShopTests : GameTest
 {
 	Buy_Gold_Event OpenShop ()
 	{
-		GameObject shopObj = AddPopup (popup, "buyGold");
-		Buy_Gold_Event shop = shopObj.AddComponent<Buy_Gold_Event> ();
-		shop.freeGroup = Child (shopObj, "free", false);
-		foreach (string item in new[] { "item1", "item2", "item3" })
-		{
-			Receiver (Child (shopObj, item), "buy_btn", shopObj);
-		}
-		Receiver (shop.freeGroup, "free1", shopObj);
-		Receiver (shop.freeGroup, "free2", shopObj);
 		popup.OpenPopUP ("buyGold");
-		return shop;
+		return Popped ("buyGold").GetComponent<Buy_Gold_Event> ();
 	}
 
 	[Fact]

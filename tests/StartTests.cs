@@ -67,21 +67,23 @@ public class StartTests : GameTest
 		Prefs.setPrefsInt (Prefs.PLAY_DAY, 1);
 		GameObject logo = GameObject.Find ("scene_logo");
 		Go ("scene_home");
-		Assert.False (logo.activeSelf);
+		Assert.True (logo == null);
+		HomeScript first = home;
 		Go ("scene_talk");
-		Assert.False (home.gameObject.activeSelf);
+		Assert.True (first == null);
 
 		Tap (talk.gameObject, "btn_back");
 		Host.Run (1.1f);
 		Assert.True (talk == null);
+		Assert.Equal ("scene_home", Scene ());
 		Assert.True (home.gameObject.activeSelf);
 
 		BCSceneManager.Instance.Action (BCSceneManager.ACTION.ACTION_POPFORNAME, "scene_logo");
 		Host.Run (1.1f);
 		Assert.True (home == null);
-		Assert.True (logo.activeSelf);
+		Assert.Equal ("scene_logo", Scene ());
 
-		BCSceneManager.Instance.SetBackKeyAction ();
+		Host.PressBack ();
 		Assert.Contains ("ReqADEnd", BC21ADLib.calls);
 		popup.OpenPopUP ("notice", "quit?", main.gameEnd, null, true);
 		Ok ();

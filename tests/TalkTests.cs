@@ -89,14 +89,7 @@ public class TalkTests : GameTest
 
 	Popup_Shop_Answer AnswerPopup ()
 	{
-		GameObject answer = AddPopup (popup, "answer");
-		Popup_Shop_Answer shop = answer.AddComponent<Popup_Shop_Answer> ();
-		shop.lockObject = Enumerable.Range (0, 5).Select (i => {
-			GameObject slot = Child (answer, "slot" + i);
-			Receiver (slot, "price_btn_" + i, answer);
-			return Child (slot, "lock" + i, false);
-		}).ToArray ();
-		return shop;
+		return Popped ("answer").GetComponent<Popup_Shop_Answer> ();
 	}
 
 	[Fact]

@@ -57,15 +57,9 @@ public class EventDelegate {
 			}
 			return false;
 		}
-		ParameterInfo[] infos = mMethod.GetParameters();
-		object[] args = new object[infos.Length];
+		object[] args = new object[parameters.Length];
 		for (int i = 0; i < args.Length; i++) {
-			object v = i < parameters.Length && parameters[i] != null ? parameters[i].value : null;
-			Type t = infos[i].ParameterType;
-			if (v != null && !t.IsInstanceOfType(v) && v is IConvertible) {
-				v = Convert.ChangeType(v, t);
-			}
-			args[i] = v;
+			args[i] = parameters[i].value;
 		}
 		mMethod.Invoke(mTarget, BindingFlags.DoNotWrapExceptions, null, args, null);
 		return true;

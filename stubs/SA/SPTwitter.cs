@@ -1,4 +1,4 @@
-// Stand-in for Stan's Assets' SPTwitter and TWResult (plug-in not served by any registry): a plain sign-in that always succeeds and keeps the posts.
+// Stand-in for Stan's Assets' SPTwitter and TWResult (plug-in not served by any registry): a plain sign-in that always succeeds and keeps each post, its text beside its image.
 using System;
 using System.Collections.Generic;
 using SA.Common.Pattern;
@@ -17,7 +17,7 @@ public class SPTwitter : Singleton<SPTwitter> {
 	public event Action<TWResult> OnAuthCompleteAction;
 	public event Action<TWResult> OnPostingCompleteAction;
 
-	public List<string> posts = new List<string>();
+	public List<(string message, Texture2D image)> posts = new List<(string message, Texture2D image)>();
 
 	public bool IsAuthed { get; private set; }
 
@@ -35,7 +35,7 @@ public class SPTwitter : Singleton<SPTwitter> {
 	}
 
 	public void Post(string message, Texture2D texture) {
-		posts.Add(message);
+		posts.Add((message, texture));
 		if (OnPostingCompleteAction != null) {
 			OnPostingCompleteAction(new TWResult(true));
 		}

@@ -13,7 +13,6 @@ public class BecomeInappManager : Singleton<BecomeInappManager> {
 
 	public static event Action<Product> PurchaseSucceedEvent;
 
-	public bool initialized;
 	public List<string> requested = new List<string>();
 
 	public static void Reset() {
@@ -21,7 +20,6 @@ public class BecomeInappManager : Singleton<BecomeInappManager> {
 	}
 
 	public void Init() {
-		initialized = true;
 	}
 
 	// No store here: the request is recorded and stays unpaid, so nothing is raised.

@@ -6,16 +6,12 @@ using UnityEngine;
 public class Day7VideoAdManager : MonoSingleton<Day7VideoAdManager> {
 	public event Action Day7VideoAdFinished;
 
-	public float videoSeconds = 3f;
-	public int videosShown;
-
 	public void ShowVideoAd() {
-		videosShown++;
 		StartCoroutine(PlayVideo());
 	}
 
 	IEnumerator PlayVideo() {
-		yield return new WaitForSeconds(videoSeconds);
+		yield return new WaitForSeconds(3f);
 		if (Day7VideoAdFinished != null) {
 			Day7VideoAdFinished();
 		}

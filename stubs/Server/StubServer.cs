@@ -99,8 +99,8 @@ namespace Server {
 		static async Task<string> ReadHead(NetworkStream stream) {
 			string s = "";
 			byte[] buf = new byte[4096];
-			while(s.Length < 65536 && !s.Contains("\r\n\r\n")) {
-				int n = await stream.ReadAsync(buf, 0, buf.Length).WaitAsync(TimeSpan.FromSeconds(10));
+			while(!s.Contains("\r\n\r\n")) {
+				int n = await stream.ReadAsync(buf, 0, buf.Length);
 				if(n <= 0) break;
 				s += Encoding.ASCII.GetString(buf, 0, n);
 			}
@@ -153,10 +153,10 @@ namespace Server {
 				}
 				if(host == "coupon.example" && path.StartsWith("/coupon/couponUs/")) {
 					string name = path.Substring("/coupon/couponUs/".Length);
-					if(name == "excuteUseCouponConf.ctv") return "{\"code\":\"Y\",\"desc\":\"confirmed\"}";
-					if(name != "excuteChkCoupon.ctv" && name != "excuteUseCoupon.ctv") return null;
+					if(name != "excuteChkCoupon.ctv" && name != "excuteUseCoupon.ctv" && name != "excuteUseCouponConf.ctv") return null;
 					Coupon c;
 					if(!Coupons.TryGetValue(Get(q, "couponNum"), out c)) return "{\"code\":\"NEC\",\"desc\":\"no such coupon\"}";
+					if(name == "excuteUseCouponConf.ctv") return c.used ? "{\"code\":\"Y\",\"desc\":\"confirmed\"}" : "{\"code\":\"NUC\",\"desc\":\"not used\"}";
 					if(c.used) return "{\"code\":\"AUC\",\"desc\":\"already used\"}";
 					if(name == "excuteChkCoupon.ctv") return "{\"code\":\"NUC\",\"desc\":\"usable\",\"data\":" + Rewards(c.rewards) + "}";
 					c.used = true;
@@ -175,6 +175,7 @@ namespace Server {
 					return "{\"code\":\"310000\",\"data\":[" + string.Join(",", items) + "]}";
 				}
 				if(host == "event.example" && path == "/eventNew/evt/excuteConfEvtOne.ctv") {
+					if(!Events.Exists(e => e.evtId == Get(q, "evtId"))) return "{\"code\":\"300000\"}";
 					ConfirmedEvents.Add(Get(q, "userId") + "|" + Get(q, "evtId"));
 					return "{\"code\":\"310000\"}";
 				}
@@ -183,10 +184,9 @@ namespace Server {
 					type = "text/html; charset=utf-8";
 					return "<html><body><p>Liked. You can go back to the game.</p></body></html>";
 				}
-				if(host == "ad.example" && path == "/facebook/like/excuteGetLike.ctv") {
+				if(host == "ad.example" && (path == "/facebook/like/excuteGetLike.ctv" || path == "/facebook/like/excuteConfLike.ctv")) {
 					return Likes.Contains(Get(q, "authKey")) ? "{\"code\":\"310000\"}" : "{\"code\":\"300202\"}";
 				}
-				if(host == "ad.example" && path == "/facebook/like/excuteConfLike.ctv") return "{\"code\":\"310000\"}";
 				return null;
 			}
 		}

@@ -1,5 +1,5 @@
 // Stand-in for the Unity player's loop: simulated time at 40 frames a second, coroutines, Invoke,
-// and the host calls for what a device does (pause, resume, a tap). Not a Unity API.
+// and the host calls for what a device does (pause, resume, a tap, the back key). Not a Unity API.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -178,7 +178,6 @@ namespace UnityEngine
 			now += FrameTime;
 			frameCount++;
 			Time.deltaTime = FrameTime;
-			Time.time = (float)now;
 			foreach (MonoBehaviour b in Live ().ToArray ())
 			{
 				if (!b.started && b.isActiveAndEnabled)
@@ -193,14 +192,7 @@ namespace UnityEngine
 			{
 				if (i.at <= now + 1e-6 && invokes.Contains (i))
 				{
-					if (i.rate > 0)
-					{
-						i.at += i.rate;
-					}
-					else
-					{
-						invokes.Remove (i);
-					}
+					i.at += i.rate;
 					if (i.owner)
 					{
 						i.owner.Send (i.method);
@@ -253,6 +245,14 @@ namespace UnityEngine
 					c.Send ("OnClick");
 				}
 			}
+		}
+
+		// The device's back key, down for one frame.
+		public static void PressBack ()
+		{
+			Input.down = KeyCode.Escape;
+			Step ();
+			Input.down = null;
 		}
 
 		// A tap on an OnGUI button: GUI.Button with this label returns true in the next OnGUI.

@@ -81,17 +81,11 @@ namespace UnityEngine
 			{
 				go.DestroyTree ();
 			}
-			else if (o is Component c)
-			{
-				c.Deactivate ();
-				c.gameObject.components.Remove (c);
-				c.destroyed = true;
-			}
 		}
 
+		// Scenes load additively here, so every object outlives a scene change.
 		public static void DontDestroyOnLoad (Object o)
 		{
-			(o as GameObject ?? ((Component)o).gameObject).persistent = true;
 		}
 
 		public static T FindObjectOfType<T> () where T : Object
@@ -125,7 +119,6 @@ namespace UnityEngine
 	{
 		internal static readonly List<GameObject> all = new List<GameObject> ();
 		internal readonly List<Component> components = new List<Component> ();
-		internal bool persistent;
 		bool active = true;
 
 		public Transform transform { get; }
@@ -203,17 +196,18 @@ namespace UnityEngine
 
 		internal void DestroyTree ()
 		{
+			// OnDisable once, from the top; a destroyed parent leaves its children inactive.
 			Deactivate ();
+			destroyed = true;
 			foreach (Transform child in transform.children.ToArray ())
 			{
 				child.gameObject.DestroyTree ();
 			}
-			transform.parent = null;
+			transform.parentRaw = null;
 			foreach (Component c in components)
 			{
 				c.destroyed = true;
 			}
-			destroyed = true;
 			all.Remove (this);
 		}
 
@@ -311,11 +305,6 @@ namespace UnityEngine
 		public T GetComponent<T> ()
 		{
 			return gameObject.GetComponent<T> ();
-		}
-
-		public T[] GetComponentsInChildren<T> (bool includeInactive = false)
-		{
-			return gameObject.GetComponentsInChildren<T> (includeInactive);
 		}
 
 		internal virtual void Activate ()
@@ -424,19 +413,9 @@ namespace UnityEngine
 			}
 		}
 
-		public void Invoke (string methodName, float time)
-		{
-			Host.invokes.Add (new Host.Invocation { owner = this, method = methodName, at = Host.now + time, rate = -1 });
-		}
-
 		public void InvokeRepeating (string methodName, float time, float repeatRate)
 		{
 			Host.invokes.Add (new Host.Invocation { owner = this, method = methodName, at = Host.now + time, rate = repeatRate });
-		}
-
-		public void CancelInvoke ()
-		{
-			Host.invokes.RemoveAll (i => i.owner == (object)this);
 		}
 
 		public void CancelInvoke (string methodName)

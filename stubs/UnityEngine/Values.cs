@@ -71,7 +71,22 @@ namespace UnityEngine
 	public static class Time
 	{
 		public static float deltaTime;
-		public static float time;
+	}
+
+	public enum KeyCode
+	{
+		Escape
+	}
+
+	// Keys down in this frame: the host presses the device's back key (Host.PressBack).
+	public static class Input
+	{
+		internal static KeyCode? down;
+
+		public static bool GetKeyDown (KeyCode key)
+		{
+			return down == key;
+		}
 	}
 
 	public static class Debug
@@ -205,10 +220,6 @@ namespace UnityEngine
 		{
 			values.Clear ();
 		}
-
-		public static void Save ()
-		{
-		}
 	}
 
 	public enum SystemLanguage
@@ -233,7 +244,7 @@ namespace UnityEngine
 
 		public static string persistentDataPath
 		{
-			get { return Path.Combine (Path.GetTempPath (), identifier); }
+			get { return Directory.CreateDirectory (Path.Combine (Path.GetTempPath (), identifier)).FullName; }
 		}
 
 		public static void OpenURL (string url)

@@ -15,7 +15,6 @@ namespace UnityEngine
 	{
 		internal static readonly List<Task> pending = new List<Task> ();
 		static HttpClient client;
-		static string clientProxy;
 
 		readonly string url;
 		readonly int version;
@@ -47,9 +46,9 @@ namespace UnityEngine
 
 		static HttpClient Client ()
 		{
-			string proxy = Environment.GetEnvironmentVariable ("http_proxy");
-			if (client == null || proxy != clientProxy)
+			if (client == null)
 			{
+				string proxy = Environment.GetEnvironmentVariable ("http_proxy");
 				var handler = new HttpClientHandler ();
 				if (!string.IsNullOrEmpty (proxy))
 				{
@@ -57,7 +56,6 @@ namespace UnityEngine
 					handler.UseProxy = true;
 				}
 				client = new HttpClient (handler) { Timeout = TimeSpan.FromSeconds (10) };
-				clientProxy = proxy;
 			}
 			return client;
 		}
@@ -187,7 +185,7 @@ namespace UnityEngine.SceneManagement
 {
 	public enum LoadSceneMode
 	{
-		Single, Additive
+		Additive
 	}
 
 	public struct Scene
@@ -207,18 +205,8 @@ namespace UnityEngine.SceneManagement
 			return active;
 		}
 
-		public static void LoadScene (string sceneName, LoadSceneMode mode = LoadSceneMode.Single)
+		public static void LoadScene (string sceneName, LoadSceneMode mode)
 		{
-			if (mode == LoadSceneMode.Single)
-			{
-				foreach (GameObject go in GameObject.all.ToArray ())
-				{
-					if (go.transform.parent == null && !go.persistent)
-					{
-						Object.Destroy (go);
-					}
-				}
-			}
 			active = new Scene { name = sceneName };
 			sceneLoaded?.Invoke (active, mode);
 		}
