@@ -1,7 +1,6 @@
 using System.Linq;
 using UnityEngine;
 using Xunit;
-using static FirstScene;
 
 public class ShopTests : GameTest
 {
