@@ -97,15 +97,15 @@ public class Buy_Gold_Event : EventManager {
     }
     /// <summary>
     /// The count key is deleted only once the stored time is earlier than the server time, which
-    /// lets a capped player watch videos again. Both strings must be parseable by DateTime.Parse,
-    /// or this throws when the shop opens.
+    /// lets a capped player watch videos again. The device clock stands in while no server time
+    /// has been received.
     /// </summary>
     void removeUnityAdKey() {
         int cnt = Prefs.getPrefsInt(Prefs.UNITY_AD_COUNT);
 
         if (cnt >= 10) {
             string time = Prefs.getPrefsString(Prefs.UNITY_AD_TIME);
-            DateTime serverDate = DateTime.Parse(Main.serverTime);
+            DateTime serverDate = string.Empty.Equals(Main.serverTime) ? DateTime.Now : DateTime.Parse(Main.serverTime);
             DateTime storeInDate = DateTime.Parse(time);
             TimeSpan interInHour = storeInDate - serverDate;
 

@@ -52,6 +52,8 @@ public class Day7FacebookAPI : MonoBehaviour {
 	public void OpenDay7FacebookAPI() {
 		apiAuthKey = System.Guid.NewGuid().ToString();
 		apiOpenUrlFlag = true;
+		getLikeEndFlag = confLikeEndFlag = false;
+		getRetryCount = confRetryCount = 0;
         Application.OpenURL(string.Format("{0}/{1}?authKey={2}&lang={3}", API_URL, API_OPEN_URL, apiAuthKey, PelraRaPlugin.Instance.language));
     }
 

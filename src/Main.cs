@@ -387,8 +387,8 @@ public class Main : MonoSingleton<Main>
 		//10건 갱신되면 다음날 갱신시간 설정하기
 		if (adCount >= 10)
 		{
-			// Needs serverTime from bindServerTime; an empty string makes Parse throw.
-			System.DateTime tempD = DateTime.Parse (serverTime);
+			// The device clock stands in while no server time has been received.
+			System.DateTime tempD = string.Empty.Equals (serverTime) ? DateTime.Now : DateTime.Parse (serverTime);
 			System.DateTime tempD2 = tempD.AddDays (1);
 			// Rounds to midnight of the next day: e.g. 2000-01-01 15:30 gives 2000-01-02 00:00:00.
 			System.DateTime tempD3 = DateTime.Parse (tempD2.ToString ("yyyy-MM-dd"));
@@ -456,7 +456,8 @@ public class Main : MonoSingleton<Main>
 		JSONObject loadData = result ["Item"] [0];
 		string getServerTime = loadData ["servertime"].str;
 		serverTime = getServerTime;
-		// Restarting this on every response is safe only because pause cancels the running one.
+		// A clock started by an earlier response is replaced, so only one ticks.
+		CancelInvoke ("serverTimeClock");
 		InvokeRepeating ("serverTimeClock", 0, 1.0f);
 	}
 

@@ -62,6 +62,7 @@ public class Talk_Event : EventManager {
     private void checkChoiceKey() {//1: 0_0_0에서 첫번째 선택지가 존재하면 2: 둘다 없으면
 
         string choiceKey = string.Empty;
+        int prevTagNo = -1; // no first choice
 
         //2nd 선택지 존재
         if (!string.Empty.Equals(Prefs.getPrefsString(Prefs.TALK_CHOICE_2_KEY))) {
@@ -73,6 +74,7 @@ public class Talk_Event : EventManager {
             // Example: saved choices "4_2_2" and "9_5_4" restore mPoint as 2 + 4 = 6, then
             // continue from talk 9 with tag 5.
             mPoint += int.Parse(prevChoiceSplit[2]);
+            prevTagNo = int.Parse(prevChoiceSplit[1]);
         }//1st 선택지 존재
         else if (!string.Empty.Equals(Prefs.getPrefsString(Prefs.TALK_CHOICE_1_KEY))) {
             choiceKey = Prefs.getPrefsString(Prefs.TALK_CHOICE_1_KEY);
@@ -94,15 +96,15 @@ public class Talk_Event : EventManager {
             tagNo = saveTagNo;
             mPoint += savePoint;
 
-            reLoadTalkList(saveTalkNo, saveTagNo);
+            reLoadTalkList(saveTalkNo, saveTagNo, prevTagNo);
         }
     }
 
     /// <summary>
     /// Rebuilds the bubbles shown before the saved position: untagged type 1 rows and rows carrying
-    /// the chosen tag. Once index saveTalkNo is reached, normal playback starts.
+    /// either chosen tag. Once index saveTalkNo is reached, normal playback starts.
     /// </summary>
-    private void reLoadTalkList(int saveTalkNo, int saveTagNo) {
+    private void reLoadTalkList(int saveTalkNo, int saveTagNo, int prevTagNo) {
         for (int i = 0; i < talkList.Count; i++) {
             // If talkList has saveTalkNo rows or fewer, the loop ends without starting StartLoad.
             if (i >= saveTalkNo) {
@@ -110,7 +112,7 @@ public class Talk_Event : EventManager {
                 break;
             }
 
-            if ((talkList[i].type == 1 && talkList[i].tag == 0) || (talkList[i].tag == saveTagNo)) {
+            if ((talkList[i].type == 1 && talkList[i].tag == 0) || (talkList[i].tag == saveTagNo) || (talkList[i].tag == prevTagNo)) {
                 GameObject target;
 
                 if (talkList[i].name.Equals("0")) {

@@ -79,8 +79,8 @@ public class TalkTests : GameTest
 		Prefs.setPrefsString (Prefs.TALK_CHOICE_1_KEY, "4_2_2");
 		Prefs.setPrefsString (Prefs.TALK_CHOICE_2_KEY, "9_3_4");
 		Enter (1);
-		Assert.Equal (4, talk.talkBase.transform.childCount);
-		Assert.Equal ("I was waiting for your message!", Text (talk.talkBase.transform.GetChild (3).gameObject, "txt_bg/txt"));
+		Assert.Equal (6, talk.talkBase.transform.childCount);
+		Assert.Equal ("I was waiting for your message!", Text (talk.talkBase.transform.GetChild (5).gameObject, "txt_bg/txt"));
 		Host.Run (7f);
 		Ok ();
 		Assert.Equal (6, Prefs.getPrefsInt (Prefs.CHARM_SCORE));
