@@ -62,7 +62,7 @@ public class Talk_Event : EventManager {
     private void checkChoiceKey() {//1: 0_0_0에서 첫번째 선택지가 존재하면 2: 둘다 없으면
 
         string choiceKey = string.Empty;
-        int prevTagNo = -1; // no first choice
+        int prevTagNo = -1; // no earlier choice to rebuild
 
         //2nd 선택지 존재
         if (!string.Empty.Equals(Prefs.getPrefsString(Prefs.TALK_CHOICE_2_KEY))) {
