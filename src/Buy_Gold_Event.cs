@@ -10,9 +10,6 @@ using SA.Common.Pattern;
 public class Buy_Gold_Event : EventManager {
     public GameObject freeGroup;
 
-    public Buy_Gold_Event() {
-    }
-
     /// <summary>
     /// The free group is shown only when the ad plugin reports it is in use; the video cap is
     /// checked for expiry every time the shop opens.

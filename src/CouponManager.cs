@@ -40,7 +40,7 @@ public class CouponManager : MonoSingleton<CouponManager> {
 			}
 		}
 		else {
-			Debug.LogError(string.Format("CouponManager CouponCheck error. Empty package name."));
+			Debug.LogError("CouponManager CouponCheck error. Empty package name.");
 		}
 	}
 

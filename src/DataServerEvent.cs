@@ -9,10 +9,6 @@ public class DataServerEvent {
 
 	public Reward[] compList;
 
-	public DataServerEvent() {
-
-	}
-
 	public void Parse(JSONObject json) {
 		evtId = json["evtId"].str;
 		evtName = json["evtName"].str;
@@ -33,10 +29,6 @@ public class DataServerEvent {
 		public int compIdx;
 		public int compCnt;
 		public string compDesc;
-
-		public Reward() {
-
-		}
 
 		public void Parse(JSONObject json) {
 			compIdx = (int)json["compIdx"].n;

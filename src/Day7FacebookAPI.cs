@@ -62,7 +62,7 @@ public class Day7FacebookAPI : MonoBehaviour {
 	*/
 	IEnumerator FacebookGetLike() {
 
-		string url = string.Format(string.Format("{0}/{1}?authKey={2}", API_URL, API_GET_LIKE, apiAuthKey));
+		string url = string.Format("{0}/{1}?authKey={2}", API_URL, API_GET_LIKE, apiAuthKey);
 
 		try {
 			WWW www = new WWW(url);
@@ -127,7 +127,7 @@ public class Day7FacebookAPI : MonoBehaviour {
 	* @brief : Confirm 좋아요(API Serve)
 	*/
 	IEnumerator FacebookConfLike() {
-		string url = string.Format(string.Format("{0}/{1}?authKey={2}", API_URL, API_CONF_LIKE, apiAuthKey));
+		string url = string.Format("{0}/{1}?authKey={2}", API_URL, API_CONF_LIKE, apiAuthKey);
 
 		try {
 			WWW www = new WWW(url);

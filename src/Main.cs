@@ -145,7 +145,7 @@ public class Main : MonoSingleton<Main>
 		{
 			if (imgName.Equals(twitterShareImgs[i].name))
 			{
-				tex = twitterShareImgs[i].texture as Texture2D;
+				tex = twitterShareImgs[i].texture;
 				break;
 			}
 		}

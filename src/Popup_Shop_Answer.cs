@@ -11,9 +11,6 @@ public class Popup_Shop_Answer : EventManager {
 
     private Talk_Event talk_event;
 
-    public Popup_Shop_Answer() {
-    }
-
     void OnEnable() {
         talk_event = GameObject.Find("scene_talk").GetComponent<Talk_Event>();
         checkItemBuy();

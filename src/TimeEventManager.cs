@@ -29,7 +29,7 @@ public class TimeEventManager : MonoSingleton<TimeEventManager> {
 			}
 		}
 		else {
-			Debug.LogError(string.Format("TimeEventManager CheckEvent error. Empty package name."));
+			Debug.LogError("TimeEventManager CheckEvent error. Empty package name.");
 		}
 	}
 
