@@ -255,9 +255,7 @@ public class HomeScript : MonoSingleton<HomeScript>
 	void goReview(bool bOK, object caller){
 		if (bOK) {
 			reviewRewardFlag = true;
-			string popupBody_ = string.Empty;
-			popupBody_ = "market://details?id=com.example.changeschool";
-			Application.OpenURL( popupBody_ );
+			Application.OpenURL( "market://details?id=com.example.changeschool" );
 		}
 	
 	}
@@ -396,17 +394,11 @@ public class HomeScript : MonoSingleton<HomeScript>
 				if(mRight_btn_AniIndex == 0) {
 					GameObject _gameObject = object_trip_btn.transform.Find("btn_home").GetComponent<UISprite>().gameObject;
 					_gameObject.SetActive(true);
-					float form_y;
-					Vector3 position = _gameObject.transform.localPosition;
-					form_y = position.y;
-					btnAnimation(_gameObject, form_y);
+					btnAnimation(_gameObject, _gameObject.transform.localPosition.y);
 				} else if (mRight_btn_AniIndex == 1) {
 					GameObject _gameObject = object_trip_btn.transform.Find("btn_trip").GetComponent<UISprite>().gameObject;
 					_gameObject.SetActive(true);
-					float form_y;
-					Vector3 position = _gameObject.transform.localPosition;
-					form_y = position.y;
-					btnAnimation(_gameObject, form_y);
+					btnAnimation(_gameObject, _gameObject.transform.localPosition.y);
 				}
 				
  			} else {

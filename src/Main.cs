@@ -464,8 +464,7 @@ public class Main : MonoSingleton<Main>
 	public void serverTimeClock ()
 	{
 		// Counts one second per call from the last server time, not from the device clock.
-		System.DateTime dateNow2 = DateTime.Parse (serverTime).AddSeconds (1);
-		serverTime = dateNow2.ToString ("yyyy-MM-dd HH:mm:ss");
+		serverTime = DateTime.Parse (serverTime).AddSeconds (1).ToString ("yyyy-MM-dd HH:mm:ss");
 	}
 
 	public void playBgm (string bgmName)

@@ -259,7 +259,6 @@ public class Talk_Event : EventManager {
         tagNo = int.Parse(tempGui.transform.Find("tag").GetComponent<UILabel>().text);
 
         string talkTxt = tempGui.transform.Find("txt").GetComponent<UILabel>().text;
-        string pointTxt = tempGui.transform.Find("point").GetComponent<UILabel>().text;
 
         myTalk.transform.Find("txt_bg").Find("txt").GetComponent<UILabel>().text = talkTxt;
 
@@ -606,8 +605,6 @@ public class Talk_Event : EventManager {
         tempRecord.transform.parent = talkBase.transform;
         tempRecord.transform.localPosition = new Vector3(0, talkBasePositionY, 0.0f);
         tempRecord.transform.localScale = new Vector3(1, 1, 1);
-
-        UIGrid gridRef = talkBase.GetComponent<UIGrid>();
 
         Vector3 tempList = talkBase.GetComponent<UIPanel>().transform.localPosition;
         Vector2 clipList = talkBase.GetComponent<UIPanel>().clipOffset;
