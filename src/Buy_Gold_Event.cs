@@ -103,10 +103,10 @@ public class Buy_Gold_Event : EventManager {
         if (cnt >= 10) {
             string time = Prefs.getPrefsString(Prefs.UNITY_AD_TIME);
             DateTime serverDate = string.Empty.Equals(Main.serverTime) ? DateTime.Now : DateTime.Parse(Main.serverTime);
-            DateTime storeInDate = DateTime.Parse(time);
-            TimeSpan interInHour = storeInDate - serverDate;
+            DateTime storedDate = DateTime.Parse(time);
+            TimeSpan interval = storedDate - serverDate;
 
-            if (interInHour.TotalSeconds < 0) {
+            if (interval.TotalSeconds < 0) {
                 PlayerPrefs.DeleteKey(Prefs.UNITY_AD_COUNT);
             }
         }

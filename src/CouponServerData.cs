@@ -21,10 +21,10 @@ public class CouponServerData {
 	}
 
 	public class Reward {
-		public Reward(int _compIdx, int _compCnt, string _compDes) {
+		public Reward(int _compIdx, int _compCnt, string _compDesc) {
 			compIdx = _compIdx;
 			compCnt = _compCnt;
-			compDesc = _compDes;
+			compDesc = _compDesc;
 		}
 
 		public Reward(JSONObject json) {

@@ -155,8 +155,8 @@ public class HomeScript : MonoSingleton<HomeScript>
 		// Day 36 skips the home screen and goes to the ending. The happy ending is chosen when the
 		// two charm scores together meet this character's threshold.
 		if (mPlayDay == 36) { //determines if it should go to last page before actual ending
-			int mCharscore = Prefs.getPrefsInt (Prefs.CHARM_SCORE) + Prefs.getPrefsInt(Prefs.LOOK_CHARM_SCORE);
-			if(mCharscore >= Strings.HAPPY_ENDING_POINT[girlNo]) Story_Date_Manager.endingFlag = true;
+			int charmScore = Prefs.getPrefsInt (Prefs.CHARM_SCORE) + Prefs.getPrefsInt(Prefs.LOOK_CHARM_SCORE);
+			if(charmScore >= Strings.HAPPY_ENDING_POINT[girlNo]) Story_Date_Manager.endingFlag = true;
 			titleView.viewGoldUI ();
 			Story_Date_Manager.flag = 2;
 			Load_Asset.sceneFlagNo = 1;
@@ -370,10 +370,10 @@ public class HomeScript : MonoSingleton<HomeScript>
 	public void tripAnimation(){
 		ClassSingleton<TweenScript>.Instance.setTweenAlpha(sp_bottom_tirp_box, 0, 0.6f, 1, 0);
 
-		Vector3 values_form = new Vector3(0, -700, 0);
+		Vector3 values_from = new Vector3(0, -700, 0);
 		Vector3 values_to = new Vector3(0.0f, -371.4f, 0f);
 		sp_bottom_item_list.SetActive(true);
-		ClassSingleton<TweenScript>.Instance.setTweenPosition(sp_bottom_item_list, 0, 0.8f, values_form, values_to);
+		ClassSingleton<TweenScript>.Instance.setTweenPosition(sp_bottom_item_list, 0, 0.8f, values_from, values_to);
 		startAnimation();
 
 	}
@@ -420,17 +420,17 @@ public class HomeScript : MonoSingleton<HomeScript>
 				// needs at least five entries, which BtnSetting fills from five named children.
 				array_Object_button[mRight_btn_AniIndex].SetActive(true);
 				
-				float form_y = array_Object_button[mRight_btn_AniIndex].transform.localPosition.y;
-				btnAnimation(array_Object_button[mRight_btn_AniIndex], form_y);
+				float from_y = array_Object_button[mRight_btn_AniIndex].transform.localPosition.y;
+				btnAnimation(array_Object_button[mRight_btn_AniIndex], from_y);
 			}
 			mRight_btn_AniIndex++;
 		}
 	}
 	
-	public void btnAnimation(GameObject _gameObject, float formY) {
-		Vector3 values_form = new Vector3(200, formY, 0);
-		Vector3 values_to = new Vector3(0.0f, formY, 0f);
-		ClassSingleton<TweenScript>.Instance.setTweenPosition(_gameObject, 0, 0.4f, values_form, values_to);
+	public void btnAnimation(GameObject _gameObject, float fromY) {
+		Vector3 values_from = new Vector3(200, fromY, 0);
+		Vector3 values_to = new Vector3(0.0f, fromY, 0f);
+		ClassSingleton<TweenScript>.Instance.setTweenPosition(_gameObject, 0, 0.4f, values_from, values_to);
 		ClassSingleton<TweenScript>.Instance.setTweenAlpha(_gameObject, 0, 0.4f, 0, 1);
 	}
 	
@@ -710,16 +710,16 @@ public class HomeScript : MonoSingleton<HomeScript>
 			object_charm_box.transform.localPosition = new Vector3(201, -50, 0);
 			ClassSingleton<TweenScript>.Instance.setTweenAlpha(object_charm_box, 0, 0, 0, 0);
 			
-			Vector3 values_form = new Vector3(0f, 0f, 0f);
+			Vector3 values_from = new Vector3(0f, 0f, 0f);
 			Vector3 values_to = new Vector3(1f, 1f, 1f);
-			TweenScale tweenP = TweenScale.Begin(object_charm_box, 0.5f, values_to);
-			tweenP.from = values_form;
-			tweenP.delay = 1.5f;
+			TweenScale tweenS = TweenScale.Begin(object_charm_box, 0.5f, values_to);
+			tweenS.from = values_from;
+			tweenS.delay = 1.5f;
 			ClassSingleton<TweenScript>.Instance.setTweenAlpha(object_charm_box, 2, 0.4f, 0, 1);
 			EventDelegate eventDelegate = ClassSingleton<TweenScript>.Instance.setEventDelegate(object_charm_box,
 			                                                                                    gameObject.GetComponent<HomeScript>(),
 			                                                                                    "animationEnd");
-			EventDelegate.Add(tweenP.onFinished, eventDelegate);
+			EventDelegate.Add(tweenS.onFinished, eventDelegate);
 
 		}else if(click_wear){
 

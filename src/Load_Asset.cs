@@ -195,8 +195,8 @@ public class Load_Asset : MonoBehaviour
 	private	IEnumerator DownloadAB (string url, int version)
 	{
 		// Random step 0..2 chooses one of three titles and backgrounds.
-		int tempSu = Main.random.Next (0, 3);
-		setTitleText (tempSu);
+		int titleNo = Main.random.Next (0, 3);
+		setTitleText (titleNo);
 		// Caching must be ready before the cache can be read or written.
 		while (!Caching.ready)
 		{
@@ -222,14 +222,14 @@ public class Load_Asset : MonoBehaviour
 			progressBarObj.SetActive (false);
 
 			// Random index 0..2, so blackBgObj needs at least three entries.
-			int tempObj = Main.random.Next (0, 3);
-			blackBgObj [tempObj].SetActive (true);
+			int objNo = Main.random.Next (0, 3);
+			blackBgObj [objNo].SetActive (true);
 
-			if (tempObj == 2)
+			if (objNo == 2)
 			{
 				// Object 2 holds one child per language named by the language code; a missing
 				// child throws.
-				blackBgObj [tempObj].transform.Find (Localization.language).gameObject.SetActive (true);
+				blackBgObj [objNo].transform.Find (Localization.language).gameObject.SetActive (true);
 			}
 		}
 		else
@@ -245,12 +245,12 @@ public class Load_Asset : MonoBehaviour
 		title.text = Localization.Get ("text_88");
 		
 		// Fill rate per second: the bar reaches 1 after about 1.67 s, whatever the download took.
-		float ttt = 0.6f;
+		float fillRate = 0.6f;
 		progressBar.value = 0;
 		while (true)
 		{
 			float bar = progressBar.value;
-			bar += ttt * Time.deltaTime;
+			bar += fillRate * Time.deltaTime;
 
 			if (bar >= 1.0f)
 			{

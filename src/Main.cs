@@ -388,12 +388,11 @@ public class Main : MonoSingleton<Main>
 		if (adCount >= 10)
 		{
 			// The device clock stands in while no server time has been received.
-			System.DateTime tempD = string.Empty.Equals (serverTime) ? DateTime.Now : DateTime.Parse (serverTime);
-			System.DateTime tempD2 = tempD.AddDays (1);
+			System.DateTime now = string.Empty.Equals (serverTime) ? DateTime.Now : DateTime.Parse (serverTime);
 			// Rounds to midnight of the next day: e.g. 2000-01-01 15:30 gives 2000-01-02 00:00:00.
-			System.DateTime tempD3 = DateTime.Parse (tempD2.ToString ("yyyy-MM-dd"));
+			System.DateTime nextMidnight = DateTime.Parse (now.AddDays (1).ToString ("yyyy-MM-dd"));
 
-			Prefs.setPrefsString (Prefs.UNITY_AD_TIME, tempD3.ToString ("yyyy-MM-dd HH:mm:ss"));
+			Prefs.setPrefsString (Prefs.UNITY_AD_TIME, nextMidnight.ToString ("yyyy-MM-dd HH:mm:ss"));
 		}
 
 		if (MonoSingleton<HomeScript>.Instance != null)
@@ -564,8 +563,8 @@ public class Main : MonoSingleton<Main>
 	{
 		if (BecomeAdPlugin.Instance.isUseBecomeAd ())
 		{
-			string text_51 = Localization.Get ("text_201");
-			iGoSingleTone<Popup>.Instance.OpenPopUP ("notice", text_51, GoOpenOfferwall, null, true);
+			string message = Localization.Get ("text_201");
+			iGoSingleTone<Popup>.Instance.OpenPopUP ("notice", message, GoOpenOfferwall, null, true);
 		}
 	}
 
@@ -577,15 +576,15 @@ public class Main : MonoSingleton<Main>
 		}
 	}
 
-	public void checkEndStoryAdbrix (int girlNo, int dayNo, bool endingFalg)
+	public void checkEndStoryAdbrix (int girlNo, int dayNo, bool endingFlag)
 	{
-		string sampleString = string.Empty;
+		string experienceName = string.Empty;
 		bool flag = false;
 		
-		if (endingFalg == true)
+		if (endingFlag == true)
 		{
 			flag = true;
-			sampleString = new System.Text.StringBuilder ().AppendFormat(Localization.Get("text_92"), girlNo).ToString ();
+			experienceName = new System.Text.StringBuilder ().AppendFormat(Localization.Get("text_92"), girlNo).ToString ();
 		}
 		else
 		{
@@ -611,12 +610,12 @@ public class Main : MonoSingleton<Main>
 				type = 4;
 				break;
 			}
-			sampleString = new System.Text.StringBuilder ().AppendFormat(Localization.Get ("text_93"), girlNo, type).ToString ();
+			experienceName = new System.Text.StringBuilder ().AppendFormat(Localization.Get ("text_93"), girlNo, type).ToString ();
 		}
 		
 		if (flag == true)
 		{
-			BecomeOfferwallAds.Instance.SendFirstTimeExperience (sampleString);
+			BecomeOfferwallAds.Instance.SendFirstTimeExperience (experienceName);
 		}
 	}
 	

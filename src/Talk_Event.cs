@@ -255,10 +255,10 @@ public class Talk_Event : EventManager {
         ClassSingleton<DataPaser>.Instance.setPhotoData(photoData);
     }
 
-    private void gifticonMessage(GameObject tempGui) {
-        tagNo = int.Parse(tempGui.transform.Find("tag").GetComponent<UILabel>().text);
+    private void gifticonMessage(GameObject gui) {
+        tagNo = int.Parse(gui.transform.Find("tag").GetComponent<UILabel>().text);
 
-        string talkTxt = tempGui.transform.Find("txt").GetComponent<UILabel>().text;
+        string talkTxt = gui.transform.Find("txt").GetComponent<UILabel>().text;
 
         myTalk.transform.Find("txt_bg").Find("txt").GetComponent<UILabel>().text = talkTxt;
 
@@ -600,17 +600,17 @@ public class Talk_Event : EventManager {
 
         talkBasePositionY -= addValue;
 
-        GameObject tempRecord = GameObject.Instantiate(talk) as GameObject;
+        GameObject record = GameObject.Instantiate(talk) as GameObject;
 
-        tempRecord.transform.parent = talkBase.transform;
-        tempRecord.transform.localPosition = new Vector3(0, talkBasePositionY, 0.0f);
-        tempRecord.transform.localScale = new Vector3(1, 1, 1);
+        record.transform.parent = talkBase.transform;
+        record.transform.localPosition = new Vector3(0, talkBasePositionY, 0.0f);
+        record.transform.localScale = new Vector3(1, 1, 1);
 
-        Vector3 tempList = talkBase.GetComponent<UIPanel>().transform.localPosition;
-        Vector2 clipList = talkBase.GetComponent<UIPanel>().clipOffset;
+        Vector3 panelPosition = talkBase.GetComponent<UIPanel>().transform.localPosition;
+        Vector2 clipOffset = talkBase.GetComponent<UIPanel>().clipOffset;
 
-        talkBase.GetComponent<UIPanel>().transform.localPosition = new Vector3(0, (tempList.y + addValue + revisionY), 0);
-        talkBase.GetComponent<UIPanel>().clipOffset = new Vector2(0, (clipList.y - addValue - revisionY));
+        talkBase.GetComponent<UIPanel>().transform.localPosition = new Vector3(0, (panelPosition.y + addValue + revisionY), 0);
+        talkBase.GetComponent<UIPanel>().clipOffset = new Vector2(0, (clipOffset.y - addValue - revisionY));
 
         if (revisionY != 0) {
             revisionY = 0;
